@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace FirstFloor.Documents.Extensions
+{
+    public static class ObservableExtensions
+    {
+        public static IObservable<T> OrderBy<T, R>(this IObservable<T> that,  Func<T,R> keySelector)
+        {
+            return new AnonymousObservable<T>((observer) =>
+                {
+                    var subject = new OrderBySubject<T, R>(keySelector);
+                    var subscription = subject.Subscribe(observer);
+                    that.Subscribe(subject);
+                    return subscription;
+                });
+        }
+
+        public class OrderBySubject<T,R> : Subject<T>
+        {
+            private Func<T,R> keySelector { get; set; }
+            private List<T> list = new List<T>();
+
+            public OrderBySubject(Func<T, R> keySelector)
+            {
+                this.keySelector = keySelector;   
+            }
+
+            public override void OnNext(T value)
+            {
+                list.Add(value);
+            }
+
+            public override void OnCompleted()
+            {
+                foreach (var item in list.OrderBy(keySelector))
+                {
+                    base.OnNext(item);
+                }
+                base.OnCompleted();
+            }
+        }
+    }
+}
