@@ -23,37 +23,32 @@ namespace FirstFloor.Documents
 
         public void LoadXpsDocumentAsync(IPackageReader packageReader, LoadXpsDocumentSettings settings, object userState)
         {
-            ThreadPool.QueueUserWorkItem(state =>
-            {
-                XpsDocument document = null;
-                Exception error = null;
-                try
-                {
-                    document = LoadDocument(packageReader);
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-                LoadXpsDocumentCompleted?.Invoke(this, new LoadXpsDocumentCompletedEventArgs(document, error, userState));
-            });
+            RunAsync(() => LoadDocument(packageReader),
+                     (document, error) => LoadXpsDocumentCompleted?.Invoke(this, new LoadXpsDocumentCompletedEventArgs(document, error, userState)));
         }
 
         public void LoadFixedPageAsync(PageContent pageContent, LoadFixedPageSettings settings, object userState)
         {
+            RunAsync(() => ReadPart(pageContent.Reader, pageContent.Source),
+                     (page, error) => LoadFixedPageCompleted?.Invoke(this, new LoadFixedPageCompletedEventArgs(page, pageContent.Source, error, userState)));
+        }
+
+        // Runs load on a pool thread, then hands its result, or the exception it threw, to completed.
+        private static void RunAsync<T>(Func<T> load, Action<T, Exception> completed)
+        {
             ThreadPool.QueueUserWorkItem(state =>
             {
-                XElement page = null;
+                T result = default(T);
                 Exception error = null;
                 try
                 {
-                    page = ReadPart(pageContent.Reader, pageContent.Source);
+                    result = load();
                 }
                 catch (Exception ex)
                 {
                     error = ex;
                 }
-                LoadFixedPageCompleted?.Invoke(this, new LoadFixedPageCompletedEventArgs(page, pageContent.Source, error, userState));
+                completed(result, error);
             });
         }
 
