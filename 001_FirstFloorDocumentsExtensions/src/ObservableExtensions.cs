@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 
 namespace FirstFloor.Documents.Extensions
 {
@@ -12,8 +13,7 @@ namespace FirstFloor.Documents.Extensions
                 {
                     var subject = new OrderBySubject<T, R>(keySelector);
                     var subscription = subject.Subscribe(observer);
-                    that.Subscribe(subject);
-                    return subscription;
+                    return new CompositeDisposable(subscription, that.Subscribe(subject));
                 });
         }
 
