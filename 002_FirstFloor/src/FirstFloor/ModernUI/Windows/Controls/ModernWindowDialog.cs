@@ -16,7 +16,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
     /// </summary>
     public class ModernWindowDialog : DpiAwareWindow
     {
-        public static bool IsShowTitle = false;
+        public bool IsShowTitle = false;
         /// <summary>
         /// Identifies the BackgroundContent dependency property.
         /// </summary>
@@ -315,12 +315,10 @@ namespace FirstFloor.ModernUI.Windows.Controls
                 MinHeight = 170,
                 MinWidth = 300,
             };
-            // This runs after the constructor, which resets the shared static flag to false.
-            // Setting it any earlier would be overwritten. The flag is static, so it applies to
-            // every dialog, including ones opened later.
-            IsShowTitle = !string.IsNullOrWhiteSpace(title);
+            // Each dialog keeps its own flag, so a dialog opened later does not change this one.
+            dlg.IsShowTitle = !string.IsNullOrWhiteSpace(title);
             // The extra height leaves room for the title.
-            dlg.MinHeight = IsShowTitle ? 200 : 170;
+            dlg.MinHeight = dlg.IsShowTitle ? 200 : 170;
             if (owner != null)
             {
                 dlg.Owner = owner;
@@ -416,7 +414,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
                 MinHeight = 170,
                 MinWidth = 300,
             };
-            IsShowTitle = true;
+            dlg.IsShowTitle = true;
             if (owner != null)
             {
                 dlg.Owner = owner;
