@@ -20,17 +20,17 @@ namespace FirstFloor.ModernUI.Presentation
         /// <summary>
         /// Initializes a new instance of the ButtonCollection class from the specified Button collection.
         /// </summary>
-        public ButtonCollection(IEnumerable<Button> links)
+        public ButtonCollection(IEnumerable<Button> buttons)
         {
             // A missing set throws, while an empty set just yields an empty collection.
-            if (links == null) {
+            if (buttons == null) {
                 throw new ArgumentNullException("buttons");
             }
 
             // Buttons keep their enumeration order; duplicates and null entries are added as
             // given.
-            foreach (var link in links) {
-                Add(link);
+            foreach (var button in buttons) {
+                Add(button);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
         public object BackgroundContent
         {
-            get { return (object)GetValue( BackgroundContentProperty ); }
+            get { return GetValue( BackgroundContentProperty ); }
             set { SetValue( BackgroundContentProperty, value ); }
         }
 

@@ -95,7 +95,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
         {
             Console.WriteLine("OnActivated");
             Grid gridMain = FirstFloor.ModernUI.Windows.Controls.FindControl.GetChildObject<Grid>(this, new string[] { "GridMain" });
-            Canvas cavasTopBlob = FirstFloor.ModernUI.Windows.Controls.FindControl.GetChildObject<Canvas>(this, new string[] { "CanvasTopBlob" });
+            Canvas canvasTopBlob = FirstFloor.ModernUI.Windows.Controls.FindControl.GetChildObject<Canvas>(this, new string[] { "CanvasTopBlob" });
             TextBlock textBlockTitle = FirstFloor.ModernUI.Windows.Controls.FindControl.GetChildObject<TextBlock>(this, new string[] { "TextBlockTitle" });
             TransitioningContentControl contentControlMain = FirstFloor.ModernUI.Windows.Controls.FindControl.GetChildObject<TransitioningContentControl>(this, new string[] { "ContentControlMain" });
             // Only these two exact content types get this layout, so subclasses of them are not
@@ -104,7 +104,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
             if (this.Content.GetType() == typeof(BBCodeBlock) || this.Content.GetType() == typeof(TextBox))
             {
                 gridMain.Background = new SolidColorBrush(Colors.White);
-                textBlockTitle.Visibility = cavasTopBlob.Visibility = IsShowTitle ? Visibility.Visible : Visibility.Collapsed;
+                textBlockTitle.Visibility = canvasTopBlob.Visibility = IsShowTitle ? Visibility.Visible : Visibility.Collapsed;
                 contentControlMain.Margin = new Thickness(0, 18, 0, 30);
                 UpdateControl();
                 if (this.Content.GetType() == typeof(TextBox))
@@ -383,10 +383,10 @@ namespace FirstFloor.ModernUI.Windows.Controls
                 { IsBackground = true }.Start();
             }
             dlg.ShowDialog();
-            TextBox retxb = dlg.Content as TextBox;
+            TextBox textBox = dlg.Content as TextBox;
             // The edited text is written back whichever way the dialog closed, including Cancel
             // and auto-close. Callers must check the returned result before using it.
-            alterValue = retxb.Text;
+            alterValue = textBox.Text;
             return dlg.messageBoxResult;
         }
 
