@@ -3,16 +3,16 @@ using System.Text.RegularExpressions;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace RXXD03qmPtaMjQX8FY
+namespace Parsing
 {
     internal abstract class Parser<TResult>
     {
         public abstract TResult Parse();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected UCi05Q8C9Q9orq1iiI.Ucst6EWo1sqpGWJhTF LA(int e)
+        protected UCi05Q8C9Q9orq1iiI.Ucst6EWo1sqpGWJhTF LA(int offset)
         {
-            return lexer.ps8SgMhyHH(e);
+            return lexer.ps8SgMhyHH(offset);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -42,10 +42,10 @@ namespace RXXD03qmPtaMjQX8FY
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void Match(int e)
+        protected void Match(int tokenType)
         {
             // Nothing is consumed when the type differs.
-            if (LA(1).tWLSbiPdyK() != e)
+            if (LA(1).tWLSbiPdyK() != tokenType)
             {
                 throw new jNxVJdul1Mptbqplck.AItrlU12QADb3oN6Vy(UpGWnVdv4rq4AKcdGL.PBttGmQRvKJdOv0cU4.WaGfqQP6ks(1702));
             }
@@ -53,12 +53,12 @@ namespace RXXD03qmPtaMjQX8FY
         }
 
         /// <summary>
-        /// Accepts and consumes any token whose type is not e.
+        /// Accepts and consumes any token whose type is not tokenType.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void MatchNot(int e)
+        protected void MatchNot(int tokenType)
         {
-            if (LA(1).tWLSbiPdyK() == e)
+            if (LA(1).tWLSbiPdyK() == tokenType)
             {
                 throw new jNxVJdul1Mptbqplck.AItrlU12QADb3oN6Vy(UpGWnVdv4rq4AKcdGL.PBttGmQRvKJdOv0cU4.WaGfqQP6ks(1734));
             }
@@ -66,19 +66,19 @@ namespace RXXD03qmPtaMjQX8FY
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void MatchRange(int[] e, int f, int g)
+        protected void MatchRange(int[] tokenTypes, int min, int max)
         {
             int i = 0;
-            // A null e matches nothing, so the count stays 0 and passes only when f is at most 0.
-            while (IsTokenType(e))
+            // A null tokenTypes matches nothing, so the count stays 0 and passes only when min is at most 0.
+            while (IsTokenType(tokenTypes))
             {
                 Consume();
                 i++;
             }
             // Tokens are already consumed when this check fails. Both bounds are inclusive: with
-            // f=1 and g=3, four matching tokens are all consumed and then it throws; zero matches
+            // min=1 and max=3, four matching tokens are all consumed and then it throws; zero matches
             // also throw.
-            if (i < f || i > g)
+            if (i < min || i > max)
             {
                 throw new jNxVJdul1Mptbqplck.AItrlU12QADb3oN6Vy(UpGWnVdv4rq4AKcdGL.PBttGmQRvKJdOv0cU4.WaGfqQP6ks(1766));
             }
