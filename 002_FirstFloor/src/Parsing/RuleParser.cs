@@ -38,7 +38,7 @@ namespace Parsing
         /// mark is pushed.
         /// </summary>
         protected int CurrentLimit { get {
-            if(0x0 < GetStackCount(marks))
+            if(0 < GetStackCount(marks))
                 return marks.Peek();
             else
                 return InvokeComputeCurrent(this);
@@ -67,13 +67,13 @@ namespace Parsing
         /// Records the current position as the start of the text TakeText will return; it does not
         /// move the position.
         /// </summary>
-        protected void Advance()
+        protected void Mark()
         {
             ReaderMark(reader);
         }
 
         /// <summary>
-        /// Returns the characters from the last Advance up to, but not including, the current
+        /// Returns the characters from the last Mark up to, but not including, the current
         /// position.
         /// </summary>
         protected string TakeText()
@@ -91,7 +91,7 @@ namespace Parsing
 
         protected bool IsInRange(char first, char last)
         {
-            char current = PeekChar(0x1);
+            char current = PeekChar(1);
             return current >= first && current <= last;
         }
 
@@ -102,8 +102,8 @@ namespace Parsing
             if(chars == null)
                 return false;
 
-            char current = PeekChar(0x1);
-            for(int index = 0x0; index < chars.Length; index++)
+            char current = PeekChar(1);
+            for(int index = 0; index < chars.Length; index++)
             {
                 if(current == chars[index])
                     return true;
@@ -113,7 +113,7 @@ namespace Parsing
 
         protected void ExpectChar(char value)
         {
-            if(PeekChar(0x1) == value)
+            if(PeekChar(1) == value)
                 Commit();
             else
                 throw new ParseException("Expected char is missing.");
@@ -125,8 +125,8 @@ namespace Parsing
         /// </summary>
         protected void ConsumeRepeatedChar(char value, int min, int max)
         {
-            int count = 0x0;
-            while(PeekChar(0x1) == value)
+            int count = 0;
+            while(PeekChar(1) == value)
             {
                 Commit();
                 count++;
@@ -143,9 +143,9 @@ namespace Parsing
             if(value == null)
                 throw new System.ArgumentNullException("value cannot be null.");
 
-            for(int index = 0x0; index < GetLength(value); index++)
+            for(int index = 0; index < GetLength(value); index++)
             {
-                if(PeekChar(0x1) != CharAt(value, index))
+                if(PeekChar(1) != CharAt(value, index))
                     throw new ParseException("The string is missing.");
                 Commit();
             }
@@ -161,7 +161,7 @@ namespace Parsing
 
         protected void ConsumeRepeatedAny(char[] chars, int min, int max)
         {
-            int count = 0x0;
+            int count = 0;
             while(MatchAny(chars))
             {
                 Commit();
@@ -180,7 +180,7 @@ namespace Parsing
 
         protected void ConsumeRepeatedRange(char first, char last, int min, int max)
         {
-            int count = 0x0;
+            int count = 0;
             while(IsInRange(first, last))
             {
                 Commit();

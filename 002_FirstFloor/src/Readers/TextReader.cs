@@ -25,7 +25,7 @@ namespace Readers
         {
             int index;
             // Example: with position 3 and offset 1 the index is 3, the current character.
-            if((index = position + offset - 0x1) < GetLength(text))
+            if((index = position + offset - 1) < GetLength(text))
                 return CharAt(text, index);
             else
                 return char.MaxValue;
@@ -42,7 +42,7 @@ namespace Readers
             // is not before the position, the result is empty.
             if(markPosition < position)
             {
-                return (string)Substring2(text, markPosition, position - markPosition);
+                return (string)Substring(text, markPosition, position - markPosition);
             }
             else
                 return System.String.Empty;
@@ -78,7 +78,7 @@ namespace Readers
             return ((string)value)[index];
         }
 
-        internal static object Substring2(object value, int start, int length)
+        internal static object Substring(object value, int start, int length)
         {
             return ((string)value).Substring(start, length);
         }

@@ -9,10 +9,10 @@ namespace Wiring
         internal static object assemblyModule;
 
         /// <summary>
-        /// typemdt is a TypeDef row number; 0x02000000 is the TypeDef table prefix, so row 5
+        /// typeDefRow is a TypeDef row number; 0x02000000 is the TypeDef table prefix, so row 5
         /// becomes token 0x02000005. That type is also the delegate type created for every field.
         /// </summary>
-        internal static void WireEventHandlers(int typemdt)
+        internal static void WireEventHandlers(int typeDefRow)
         {
             Type type;
             FieldInfo field;
@@ -20,19 +20,19 @@ namespace Wiring
             FieldInfo[] fields;
             int idx;
 
-            type = ResolveType2(assemblyModule, 0x02000000 + typemdt);
+            type = ResolveType(assemblyModule, 0x02000000 + typeDefRow);
             // GetFields returns only public fields. SetValue with a null target also requires each
             // of them to be static.
             fields = type.GetFields();
-            for(idx = 0x0; idx < fields.Length; idx++)
+            for(idx = 0; idx < fields.Length; idx++)
             {
                 field = fields[idx];
                 // The method is reached by offsetting the field's own metadata token, so each
                 // field's row must line up with the method row that this offset reaches.
-                method = (MethodInfo)ResolveMethod2(assemblyModule, GetMetadataToken(field) + 0x06000000);
+                method = (MethodInfo)ResolveMethod(assemblyModule, GetMetadataToken(field) + 0x06000000);
                 // Delegate.CreateDelegate throws if the resolved method's signature does not match
                 // the delegate type.
-                SetFieldValue(field, null, (MulticastDelegate)CreateDelegate(type, method));
+                SetFieldValue(field, null, CreateDelegate(type, method));
             }
         }
 
@@ -52,7 +52,7 @@ namespace Wiring
             assemblyModule = GetManifestModule(GetTypeFromHandle(GetTypeHandle(0x02000051)).Assembly);
         }
 
-        internal static Type ResolveType2(object module, int token)
+        internal static Type ResolveType(object module, int token)
         {
             return ((System.Reflection.Module)module).ResolveType(token);
         }
@@ -62,7 +62,7 @@ namespace Wiring
             return ((System.Reflection.MemberInfo)member).MetadataToken;
         }
 
-        internal static object ResolveMethod2(object module, int token)
+        internal static object ResolveMethod(object module, int token)
         {
             return ((System.Reflection.Module)module).ResolveMethod(token);
         }
